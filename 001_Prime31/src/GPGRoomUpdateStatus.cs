@@ -1,0 +1,12 @@
+/// <summary>
+/// Members are not in numeric order; each value comes from its explicit number, never its position.
+/// </summary>
+public enum GPGRoomUpdateStatus : int
+{
+	STATUS_OK = 0,
+	STATUS_CLIENT_RECONNECT_REQUIRED = 2,
+	STATUS_REAL_TIME_CONNECTION_FAILED = 7000,
+	STATUS_MULTIPLAYER_DISABLED = 6003,
+	STATUS_INTERNAL_ERROR = 1,
+	STATUS_IOS_DOESNT_HAVE_THIS = 666
+}

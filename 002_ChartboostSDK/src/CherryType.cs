@@ -1,0 +1,5 @@
+public enum CherryType {
+	RED,
+	YELLOW,
+	GREEN
+}

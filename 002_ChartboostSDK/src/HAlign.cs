@@ -1,0 +1,5 @@
+public enum HAlign {
+    Left,
+    Right,
+    Center
+}

@@ -1,0 +1,6 @@
+public enum ScenesList {
+	THE_FIRST,
+	GAME,
+	CHOOSE_HERO,
+	INTRO
+}

@@ -1,0 +1,8 @@
+public enum TutorialParts {
+	WELCOME,
+	GO_LEFT,
+	GO_RIGHT,
+	JUMP,
+	MELON,
+	ENDING
+}

@@ -1,0 +1,5 @@
+public enum VAlign {
+    Top,
+    Bottom,
+    Center
+}
