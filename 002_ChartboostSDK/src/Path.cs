@@ -6,6 +6,7 @@ using UnityEngine;
 public class Path : MonoBehaviour 
 {
 	public static int PATH_WAYPOINTS = 100;
+	public const int CENTER = 1;
 
   private PathPoint[] pathPoints;
 	

@@ -11,4 +11,5 @@ public class PathPoint : MonoBehaviour
 	{
 		return transform.position;
 	}
+	public Quaternion getRotation() { return transform.rotation; }
 }

@@ -1,0 +1,6 @@
+// Ids of one-time player milestones (Configuration.actionCompleted).
+public class Actions {
+	
+	public const string DISTANCE_50M = "distance50m";
+	public const string DISTANCE_100M = "distance100m";
+}

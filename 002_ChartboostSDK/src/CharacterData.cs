@@ -1,0 +1,9 @@
+// Data of the playable bugs: name, currency, price, levelReq, bonusMagnet, bonusFlash, unlockedDefault (filled from the balance XML).
+using System.Collections;
+
+public class CharacterData {
+	
+	public static Hashtable BUGS_DATA = new Hashtable() {
+		{"bug1", new Hashtable()}, {"bug2", new Hashtable()}, {"bug3", new Hashtable()}
+	};
+}
