@@ -85,8 +85,15 @@ public static class GameScenes {
 		fonts.MING_LIU_OUTLINE_BLACK = fonts.MING_LIU_OUTLINE_WHITE = fonts.MING_LIU_SHADOW_BLACK = fonts.MING_LIU_SMOOTH = new Material("blank");
 		GameObject sound = Build.obj("SoundManager", null, Vector3.zero);
 		sound.AddComponent<AudioSource>();
-		sound.AddComponent<SoundManager>();
-		sound.AddComponent<CherrySoundManager>();
+		SoundManager sm = sound.AddComponent<SoundManager>();
+		foreach(System.Reflection.FieldInfo f in typeof(SoundManager).GetFields()) {
+			if(f.FieldType == typeof(AudioClip)) f.SetValue(sm, clip(f.Name));
+		}
+		for(int i = 0; i < 3; i++) {
+			sm.bugHit[i] = clip("bugHit" + i);
+			sm.bugHappy[i] = clip("bugHappy" + i);
+		}
+		sound.AddComponent<CherrySoundManager>().cherryClips = new AudioClip[] {clip("cherry1"), clip("cherry2"), clip("cherry3")};
 		Build.obj("InteractionUtils", null, Vector3.zero).AddComponent<InteractionUtils>();
 		Build.obj("SwipeDetect", null, Vector3.zero).AddComponent<SwipeDetect>();
 		Build.obj("Prefabs", null, Vector3.zero).AddComponent<Prefabs>();

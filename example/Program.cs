@@ -23,15 +23,16 @@ public static class Player {
 	public static void play(TextReader input) {
 		string line;
 		while(!Host.quitRequested && (line = input.ReadLine()) != null) {
-			line = line.Trim();
-			if(line.Length == 0 || line.StartsWith("#")) continue;
-			Console.WriteLine("> " + line);
-			command(line.Split(new char[] {' '}, 2, StringSplitOptions.RemoveEmptyEntries));
+			command(line);
 		}
 		Host.applicationQuit();
 	}
 
-	static void command(string[] words) {
+	public static void command(string line) {
+		line = line.Trim();
+		if(line.Length == 0 || line.StartsWith("#")) return;
+		Console.WriteLine("> " + line);
+		string[] words = line.Split(new char[] {' '}, 2, StringSplitOptions.RemoveEmptyEntries);
 		string arg = words.Length > 1 ? words[1].Trim() : "";
 		switch(words[0]) {
 			case "wait": Host.run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
