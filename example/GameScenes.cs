@@ -13,7 +13,7 @@ public static class GameScenes {
 		Modules.register();
 		Host.addScene("TheZero", () => Build.obj("TheZero", null, Vector3.zero).AddComponent<TheZero>());
 		Host.addScene(Scenes.THE_FIRST, theFirst);
-		Host.addScene(Scenes.CHOOSE_HERO, () => { });
+		Host.addScene(Scenes.CHOOSE_HERO, () => Console.WriteLine("[host] scene " + Scenes.CHOOSE_HERO));
 		Host.addScene(Scenes.GAME, game);
 		Host.loadFirstScene();
 	}
@@ -42,6 +42,7 @@ public static class GameScenes {
 		NextLevelLoader loader = Build.obj("Loader", null, Vector3.zero).AddComponent<NextLevelLoader>();
 		loader.bar = Build.obj("Bar", loader.gameObject, Vector3.zero);
 		loader.bar.transform.localScale = new Vector3(0, 1, 1);
+		loader.bar.AddComponent<BarView>();
 		go.AddComponent<TheFirst>().nextLevelLoader = loader;
 	}
 
@@ -63,6 +64,7 @@ public static class GameScenes {
 
 	// The game scene: title screen, level, HUD and the scene singletons.
 	static void game() {
+		Console.WriteLine("[host] scene " + Scenes.GAME + " (launch " + Configuration.appLaunchCounter() + ", " + GoalsData.GOALS_IDS.Length + " goals)");
 		GameObject cam = Build.obj("Main Camera", null, new Vector3(0.3f, 0.91f, -2.6f));
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>().fieldOfView = 60;
@@ -166,5 +168,17 @@ public static class GameScenes {
 		iTweenPath p = Build.obj(name, null, Vector3.zero).AddComponent<iTweenPath>();
 		p.pathName = name;
 		p.nodes = new System.Collections.Generic.List<Vector3>(nodes);
+	}
+}
+
+// The renderer's part for the loading bar: shows how far it is filled.
+public class BarView : MonoBehaviour {
+	float shown;
+
+	void LateUpdate() {
+		if(transform.localScale.x != shown) {
+			shown = transform.localScale.x;
+			Console.WriteLine("[screen] loading bar " + shown);
+		}
 	}
 }

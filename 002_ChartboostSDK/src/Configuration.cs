@@ -55,8 +55,8 @@ public class Configuration {
 	public static void tryAgain(bool value) { setBool("tryAgain", value); }
 	public static bool passedGoal(string id) { return getBool("passedGoal_" + id, false); }
 	public static void passedGoal(string id, bool value) { setBool("passedGoal_" + id, value); }
-	public static bool flurryUnique(string key) { return getBool("flurryUnique_" + key, false); }
-	public static void flurryUnique(string key, bool value) { setBool("flurryUnique_" + key, value); }
+	public static bool flurryUnique(string key) { return getBool(key, false); }
+	public static void flurryUnique(string key, bool value) { setBool(key, value); }
 	public static bool actionCompleted(string id) { return getBool("actionCompleted_" + id, false); }
 	public static void actionCompleted(string id, bool value) { setBool("actionCompleted_" + id, value); }
 	
