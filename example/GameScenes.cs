@@ -76,7 +76,7 @@ public static class GameScenes {
 		hudCamObj.AddComponent<HudCam>();
 		GameObject hudRoot = hud("HudRoot", null, HUD, false);
 
-		Build.obj("BackgroundMusic", null, Vector3.zero).AddComponent<AudioSource>();
+		Build.obj("BackgroundMusic", null, Vector3.zero).AddComponent<AudioSource>().loop = true;
 		BackgroundMusic music = GameObject.Find("BackgroundMusic").AddComponent<BackgroundMusic>();
 		music.menuMusic = clip("menuMusic");
 		music.playingMusic = clip("playingMusic");

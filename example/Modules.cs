@@ -33,9 +33,9 @@ public static class Modules {
 		add("moduleTutorial_2", NORMAL, true, false, -1, 1, TutorialParts.JUMP, TutorialParts.ENDING);
 	}
 
-	// The scene's first module (at the origin, along +x); until the tutorial is passed it leads into moduleTutorial_1.
+	// The scene's first module (at the origin, along +x); its one next module is swapped for moduleTutorial_1 until the tutorial is passed.
 	public static GameObject startingModule() {
-		GameObject go = module("StartingModule", NORMAL, false, false, -1, -1);
+		GameObject go = module("StartingModule", new string[] { "module_1" }, false, false, -1, -1);
 		go.GetComponent<Module>().startingModule = true;
 		return go;
 	}

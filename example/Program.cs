@@ -52,7 +52,7 @@ public static class Player {
 	// Finds where the object shows on screen through a camera that sees it, then touches there.
 	static void tap(string name) {
 		GameObject go = GameObject.Find(name);
-		Vector3? point = go == null || go.collider == null ? null : screenPoint(go, Utils.getCamera("HudCam")) ?? screenPoint(go, Camera.main);
+		Vector3? point = go == null || go.collider == null ? null : screenPoint(go, go.layer == GameScenes.HUD_LAYER ? Utils.getCamera("HudCam") : Camera.main);
 		if(point == null) {
 			Console.WriteLine("[host] nothing named " + name + " to tap");
 			return;
@@ -67,7 +67,7 @@ public static class Player {
 		if(cam == null) return null;
 		Vector3 p = cam.WorldToScreenPoint(go.collider.bounds.center);
 		RaycastHit hit;
-		if(p.z > 0 && Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, 1 << go.layer) && hit.collider == go.collider) return p;
+		if(p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height && Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, 1 << go.layer) && hit.collider == go.collider) return p;
 		return null;
 	}
 

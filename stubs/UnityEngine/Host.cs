@@ -10,6 +10,7 @@ namespace UnityEngine {
 		public const float FRAME = 1f / 60f;
 		public static Vector3 acceleration;
 		public static bool quitRequested;
+		public static bool editor;
 		public static int exceptionCount;
 
 		public static void reset(string dataPath) {
@@ -19,7 +20,7 @@ namespace UnityEngine {
 			Input.reset();
 			Time.t = Time.real = 0; Time.scale = 1; Time.dt = 0; Time.frames = 0;
 			Random.seed = 1;
-			quitRequested = false; acceleration = Vector3.zero; exceptionCount = 0;
+			quitRequested = editor = false; acceleration = Vector3.zero; exceptionCount = 0;
 			Application.loadedLevel = 0; Application.loadedLevelName = null;
 			System.IO.Directory.CreateDirectory(dataPath);
 			Application.persistentDataPath = dataPath;

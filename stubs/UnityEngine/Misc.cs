@@ -117,7 +117,7 @@ namespace UnityEngine {
 	}
 
 	public sealed class Application {
-		public static bool isEditor => false;
+		public static bool isEditor => Host.editor;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static int targetFrameRate = -1;
