@@ -85,7 +85,8 @@ namespace UnityEngine {
 		public void PlayScheduled(double time) { start = time; pausedAt = -1; playing = true; }
 		public void Stop() { playing = false; pausedAt = -1; }
 		public void Pause() { if(playing) pausedAt = AudioSettings.dspTime - start; playing = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+		public List<AudioClip> oneShots = new List<AudioClip>();
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { oneShots.Add(clip); }
 	}
 	public class AudioListener : Behaviour {
 		public static float volume = 1;
