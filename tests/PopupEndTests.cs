@@ -125,6 +125,7 @@ public class PopupEndTests {
 			Assert.True(Configuration.passedGoal("run_300m_total"));
 			Assert.Equal(2, LevelUtils.multiplier());
 			Assert.Contains(Prime31.FlurryAnalytics.loggedEvents, e => e.Key == FlurryEvents.LEVEL_REACHED && e.Value[FlurryEvents.LEVEL_REACHED] == "2");
+			Assert.Contains(Prime31.FlurryAnalytics.loggedEvents, e => e.Key == FlurryEvents.GOAL_PASSED && e.Value.ContainsKey("run_300m_total"));
 			run.play("tap TryAgainButton", "wait 4");
 			int[] mc = endRun(run);
 			Assert.Equal("x2", text("MultiplierText"));

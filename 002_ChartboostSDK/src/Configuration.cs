@@ -54,7 +54,7 @@ public class Configuration {
 	public static bool tryAgain() { return getBool("tryAgain", false); }
 	public static void tryAgain(bool value) { setBool("tryAgain", value); }
 	public static bool passedGoal(string id) { return getBool("passedGoal_" + id, false); }
-	public static void passedGoal(string id, bool value) { setBool("passedGoal_" + id, value); }
+	public static void passedGoal(string id, bool value) { setBool("passedGoal_" + id, value); if (value) GoalsData.sendEvent(id); }
 	public static bool flurryUnique(string key) { return getBool(key, false); }
 	public static void flurryUnique(string key, bool value) { setBool(key, value); }
 	public static bool actionCompleted(string id) { return getBool("actionCompleted_" + id, false); }
