@@ -76,8 +76,9 @@ public static class GameScenes {
 		hudCamObj.AddComponent<HudCam>();
 		GameObject hudRoot = hud("HudRoot", null, HUD, false);
 
-		Build.obj("BackgroundMusic", null, Vector3.zero).AddComponent<AudioSource>().loop = true;
-		BackgroundMusic music = GameObject.Find("BackgroundMusic").AddComponent<BackgroundMusic>();
+		GameObject musicObj = Build.obj("BackgroundMusic", null, Vector3.zero);
+		musicObj.AddComponent<AudioSource>().loop = true;
+		BackgroundMusic music = musicObj.AddComponent<BackgroundMusic>();
 		music.menuMusic = clip("menuMusic");
 		music.playingMusic = clip("playingMusic");
 		FontLocalizer fonts = Build.obj("FontLocalizer", null, Vector3.zero).AddComponent<FontLocalizer>();
