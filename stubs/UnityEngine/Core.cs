@@ -5,15 +5,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum Space { World = 0, Self = 1 }
+	public enum Space { Self = 1 }
 
 	public class HideInInspector : Attribute { }
 	public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute {
-		public Type m_Type0, m_Type1;
-		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
+		public Type type;
+		public RequireComponent(Type t) { type = t; }
 	}
 
 	public class Object {
@@ -32,14 +31,11 @@ namespace UnityEngine {
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if(obj != null) Engine.destroyLater(obj, t); }
-		public static void DestroyImmediate(Object obj) { if(obj != null) Engine.destroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject ?? (obj as Component)?.go;
 			if(go != null) go.transform.root.go.persistent = true;
 		}
-		public static Object Instantiate(Object original) => Engine.instantiate(original, false, Vector3.zero, Quaternion.identity);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.instantiate(original, true, position, rotation);
-		public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.instantiate(original, position, rotation);
 		public static Object[] FindObjectsOfType(Type type) {
 			List<Object> res = new List<Object>();
 			foreach(GameObject go in Engine.objects) if(!go.destroyed && go.activeInHierarchy) {
@@ -63,7 +59,6 @@ namespace UnityEngine {
 			if(withTransform) comps.Add(new Transform { go = this });
 			if(Engine.buildingPrefab > 0) asset = true; else Engine.objects.Add(this);
 		}
-		public GameObject gameObject => this;
 		public Transform transform => (Transform)comps[0];
 		public bool activeSelf => active;
 		public bool activeInHierarchy { get { for(Transform t = transform; t != null; t = t.par) if(!t.go.active) return false; return true; } }
@@ -105,19 +100,12 @@ namespace UnityEngine {
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 		public Collider collider => go.collider;
-		public Rigidbody rigidbody => go.rigidbody;
 		public Renderer renderer => go.renderer;
 		public AudioSource audio => go.audio;
-		public Camera camera => go.camera;
 	}
 
 	public class Behaviour : Component {
@@ -132,8 +120,6 @@ namespace UnityEngine {
 		public void StopAllCoroutines() { foreach(Coroutine c in Engine.coroutines) if(c.owner == this) c.done = true; }
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { mb = this, name = methodName, due = Time.t + time }); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.mb == this); }
-		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.mb == this && i.name == methodName); }
-		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.mb == this && i.name == methodName);
 	}
 
 	public class YieldInstruction { }
@@ -209,23 +195,12 @@ namespace UnityEngine {
 			}
 			if(!wasActive && go.activeInHierarchy) Engine.activated(go);
 		}
-		public Transform Find(string name) {
-			Transform t = this;
-			foreach(string part in name.Split('/')) {
-				t = t.kids.Find(k => k.go.name == part && !k.destroyed);
-				if(t == null) return null;
-			}
-			return t;
-		}
 		public Vector3 TransformPoint(Vector3 p) { Vector3 w = lp + lr * Vector3.Scale(ls, p); return par == null ? w : par.TransformPoint(w); }
 		public Vector3 InverseTransformPoint(Vector3 p) {
 			if(par != null) p = par.InverseTransformPoint(p);
 			p = Quaternion.Inverse(lr) * (p - lp);
 			return new Vector3(p.x / ls.x, p.y / ls.y, p.z / ls.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { Vector3 d = worldPosition - position; if(d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) {
@@ -233,6 +208,5 @@ namespace UnityEngine {
 			if(relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
 	}
 }

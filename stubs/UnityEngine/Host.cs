@@ -116,7 +116,7 @@ namespace UnityEngine {
 				M m = c is MonoBehaviour && !c.destroyed ? pick(c.GetType(), name, value != null) : null;
 				if(m != null) { any = true; invoke(m, c, value); }
 			}
-			if(!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
+			if(!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage: nothing here handles " + name);
 		}
 		internal static void broadcast(string name, object arg) {
 			foreach(MonoBehaviour mb in behaviours.ToArray()) if(mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) call(mb, name, arg);
@@ -130,7 +130,7 @@ namespace UnityEngine {
 		}
 		internal static Component addComponent(GameObject go, Type type) {
 			foreach(RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach(Type t in new[] { r.m_Type0, r.m_Type1 }) if(t != null && go.GetComponent(t) == null) addComponent(go, t);
+				if(r.type != null && go.GetComponent(r.type) == null) addComponent(go, r.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = go;
 			go.comps.Add(c);
@@ -184,7 +184,7 @@ namespace UnityEngine {
 				foreach(GameObject g in all) foreach(Component c in g.comps.ToArray()) if(c is MonoBehaviour mb && mb.awoken && !mb.destroyed) invoke(info(c.GetType()).destroy, c, null);
 				foreach(GameObject g in all) { g.destroyed = true; foreach(Component c in g.comps) c.destroyed = true; }
 				if(go.transform.par != null) go.transform.par.kids.Remove(go.transform);
-			} else if(comp is Transform) Debug.LogError("Can't destroy Transform component of '" + comp.name + "'.");
+			} else if(comp is Transform) Debug.LogError("Destroy: a Transform goes only with its object (" + comp.name + ")");
 			else if(comp != null) {
 				if(comp is MonoBehaviour mb && mb.awoken) invoke(info(comp.GetType()).destroy, comp, null);
 				comp.destroyed = true;
@@ -200,8 +200,8 @@ namespace UnityEngine {
 		}
 
 		// ---- instantiate: copy the hierarchy, re-point references into it ----
-		internal static Object instantiate(Object original, bool place, Vector3 pos, Quaternion rot) {
-			if(original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+		internal static Object instantiate(Object original, Vector3 pos, Quaternion rot) {
+			if(original == null) throw new ArgumentException("Instantiate: got null, nothing to copy");
 			GameObject src = original as GameObject ?? (original as Component)?.go;
 			if(src == null) {
 				Object o = original is Material ? new Material((Material)original) : original.cloneObject();
@@ -212,8 +212,8 @@ namespace UnityEngine {
 			List<Component> list = new List<Component>();
 			GameObject copy = cloneGo(src, null, map, list);
 			copy.name = src.name + "(Clone)";
-			copy.transform.lp = place ? pos : src.transform.position;
-			copy.transform.lr = place ? rot : src.transform.rotation;
+			copy.transform.lp = pos;
+			copy.transform.lr = rot;
 			foreach(Component c in list) repoint(c, map);
 			foreach(Component c in list) if(!copy.asset) wake(c as MonoBehaviour);
 			return original is Component ? (Object)map[original] : copy;
@@ -272,7 +272,7 @@ namespace UnityEngine {
 		// ---- coroutines ----
 		internal static Coroutine startCoroutine(MonoBehaviour mb, IEnumerator e) {
 			Coroutine c = new Coroutine { routine = e, owner = mb, done = true };
-			if(!mb.go.activeInHierarchy) Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+			if(!mb.go.activeInHierarchy) Debug.LogError("StartCoroutine: " + mb.name + " is not active");
 			else if(e != null) { c.done = false; coroutines.Add(c); step(c); }
 			return c;
 		}
@@ -293,10 +293,10 @@ namespace UnityEngine {
 		}
 
 		// ---- scenes ----
-		internal static int levelIndex(object level) {
-			int i = level is int ? (int)level : scenes.FindIndex(s => s.Key == (string)level);
-			if(i >= 0 && i < scenes.Count) return i;
-			Debug.LogError("Level " + level + " couldn't be loaded because it has not been added to the build settings.");
+		internal static int levelIndex(string level) {
+			int i = scenes.FindIndex(s => s.Key == level);
+			if(i >= 0) return i;
+			Debug.LogError("LoadLevel: no scene named " + level);
 			return -1;
 		}
 		internal static AsyncOperation loadAsync(int level) {
@@ -338,7 +338,7 @@ namespace UnityEngine {
 				if(!invokes.Contains(i) || i.mb.destroyed || Time.t + 1e-6 < i.due) continue;
 				invokes.Remove(i);
 				M m = pick(i.mb.GetType(), i.name, false);
-				if(m == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
+				if(m == null) Debug.LogError("Invoke: " + i.mb.GetType().Name + " has no method " + i.name);
 				invoke(m, i.mb, null);
 			}
 			updateAll(true);

@@ -5,38 +5,25 @@ using System.IO;
 using System.Text.Json;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum SystemLanguage {
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
-	}
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum SystemLanguage { Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Turkish }
 
-	public class Texture2D : Object {
-		public int width, height;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
 	public class TextAsset : Object {
-		string t = "";
-		public TextAsset() { }
+		string t;
 		public TextAsset(string text) { t = text ?? ""; }
 		public string text => t;
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(t);
 	}
 
 	public class Material : Object {
-		public Color color = Color.white;
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		public Material(string contents) { name = contents; }
-		public Material(Material source) { name = source.name; color = source.color; offsets = new Dictionary<string, Vector2>(source.offsets); }
+		public Material(Material source) { name = source.name; offsets = new Dictionary<string, Vector2>(source.offsets); }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		Material[] mats = new Material[0];
 		bool own;
 		internal override void cloned() { mats = (Material[])mats.Clone(); own = false; }
@@ -46,7 +33,6 @@ namespace UnityEngine {
 			for(int i = 0; i < mats.Length && !own; i++) if(mats[i] != null) mats[i] = new Material(mats[i]) { name = mats[i].name + " (Instance)" };
 			own = true;
 		}
-		public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; own = false; } }
 		public Material material { get { instance(); return mats[0]; } set { mats = new[] { value }; own = true; } }
 		public Material[] materials { get { instance(); return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); own = true; } }
 	}
@@ -57,17 +43,8 @@ namespace UnityEngine {
 		Color[] cols = new Color[0];
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
-		public void Clear() { verts = new Vector3[0]; cols = new Color[0]; }
 	}
-	public class MeshFilter : Component {
-		Mesh m;
-		internal override void cloned() { if(m != null) m = new Mesh { vertices = m.vertices, colors = m.colors }; }
-		public Mesh mesh { get { return m = m ?? new Mesh(); } set { m = value; } }
-	}
-	public class TextMesh : Component {
-		public string text = "";
-		public Color color = Color.white;
-	}
+	public class TextMesh : Component { }
 
 	public class AudioClip : Object {
 		float len;
@@ -77,7 +54,6 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1;
 		bool playing;
 		double start, pausedAt = -1;
 		public bool isPlaying => playing && clip != null && (loop || AudioSettings.dspTime - start < clip.length);
@@ -95,13 +71,12 @@ namespace UnityEngine {
 		public static double dspTime => Time.real;
 	}
 	public class ParticleEmitter : Component {
-		public bool enabled = true, emit = true;
+		public bool emit = true;
 		public void Emit() { }
 	}
 
 	public static class Debug {
 		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 		public static void LogException(Exception e) { Host.exceptionCount++; Log(e.ToString()); }
 	}
@@ -109,11 +84,9 @@ namespace UnityEngine {
 	public static class SystemInfo {
 		public static string deviceModel => "Stand-in Phone";
 		public static string operatingSystem => "Android OS 4.4.2 / API-19";
-		public static string deviceUniqueIdentifier => "0123456789abcdef0123456789abcdef";
 	}
 	public class Handheld { public static void Vibrate() { } }
 	public sealed class StaticBatchingUtility {
-		public static void Combine(GameObject staticBatchRoot) { }
 		public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
 	}
 
@@ -131,9 +104,7 @@ namespace UnityEngine {
 			File.WriteAllBytes(System.IO.Path.Combine(persistentDataPath, filename), Convert.FromBase64String(
 				"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
 		}
-		public static void LoadLevel(int index) { Engine.pendingLevel = Engine.levelIndex(index); }
 		public static void LoadLevel(string name) { Engine.pendingLevel = Engine.levelIndex(name); }
-		public static AsyncOperation LoadLevelAsync(int index) => Engine.loadAsync(Engine.levelIndex(index));
 		public static AsyncOperation LoadLevelAsync(string name) => Engine.loadAsync(Engine.levelIndex(name));
 	}
 
@@ -164,9 +135,6 @@ namespace UnityEngine {
 		public static int GetInt(string key, int defaultValue = 0) => get(key, defaultValue);
 		public static float GetFloat(string key, float defaultValue = 0) => get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => get(key, defaultValue);
-		public static bool HasKey(string key) => prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { prefs.Remove(key); Save(); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
 	}
 
 	public static class Resources {

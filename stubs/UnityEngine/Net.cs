@@ -57,9 +57,7 @@ namespace UnityEngine {
 		}
 
 		internal void wait() { task.Wait(); }
-		public bool isDone { get { wait(); return true; } }
 		public string error { get { wait(); return err; } }
-		public byte[] bytes { get { wait(); return data; } }
 		public string text { get { wait(); return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}
@@ -69,7 +67,6 @@ namespace UnityEngine {
 		public Hashtable headers { get; private set; }
 		public WWWForm() { headers = new Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		public void AddField(string fieldName, string value) { fields.Add(WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
 	}
 }

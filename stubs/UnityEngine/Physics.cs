@@ -57,13 +57,8 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		internal Collider c;
-		internal Vector3 p;
-		internal float d;
 		public Collider collider => c;
-		public Vector3 point => p;
-		public float distance => d;
 		public Rigidbody rigidbody => c != null ? c.attachedRigidbody : null;
-		public Transform transform => c != null ? c.transform : null;
 	}
 
 	public static class Physics {
@@ -74,19 +69,14 @@ namespace UnityEngine {
 			foreach(Collider c in Engine.colliders) {
 				if(!c.live || (layerMask & (1 << c.go.layer)) == 0) continue;
 				float d;
-				if(c.raycast(ray, out d) && d <= best) { best = d; hitInfo.c = c; hitInfo.d = d; hitInfo.p = ray.GetPoint(d); }
+				if(c.raycast(ray, out d) && d <= best) { best = d; hitInfo.c = c; }
 			}
 			return hitInfo.c != null;
 		}
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit h; return Raycast(ray, out h, distance, layerMask);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-			Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
 	}
 
 	public class Camera : Behaviour {
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, orthographicSize = 5;
 		public bool orthographic;
 		float asp = -1;
 		public float aspect { get { return asp > 0 ? asp : Screen.width / (float)Screen.height; } set { asp = value; } }
