@@ -130,6 +130,12 @@ public static class Modules {
 		PowerUp p = go.AddComponent<PowerUp>();
 		p.powerUpType = type;
 		p.particleStay = Build.obj("ParticleStay", go, Vector3.zero).AddComponent<ParticleEmitter>();
+		// Pickup effects: the melon's burst, and the flash's trail, whose emitter stays off until it is picked up.
+		if(type == PowerUp.PowerUpType.MELON) p.particleGet = Build.obj("ParticleGet", go, Vector3.zero).AddComponent<ParticleEmitter>();
+		if(type == PowerUp.PowerUpType.FLASH) {
+			p.trailsGet = Build.obj("TrailsGet", go, Vector3.zero).AddComponent<ActivateTrailParticles>();
+			p.trailsGet.gameObject.AddComponent<ParticleEmitter>().emit = false;
+		}
 		return go;
 	}
 }

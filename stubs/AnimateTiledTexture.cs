@@ -1,14 +1,12 @@
-// Small stand-in of the tiled-texture animation and trail-particle add-on scripts, written from how the game calls them.
+// Small stand-in of the tiled-texture animation add-on script, written from how the game calls it.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Play runs one pass of two frames at ten frames a second (nothing is drawn), then tells the callbacks.
 public class AnimateTiledTexture : MonoBehaviour
 {
 	public delegate void VoidEvent();
 
-	public int columns = 2;
-	public int rows = 1;
-	public float framesPerSecond = 10f;
 	public bool isPlaying;
 	List<VoidEvent> callbacks = new List<VoidEvent>();
 	float elapsed;
@@ -21,13 +19,6 @@ public class AnimateTiledTexture : MonoBehaviour
 	{
 		isPlaying = true;
 		elapsed = 0f;
-		showFrame(0);
-	}
-
-	void showFrame(int frame)
-	{
-		if (renderer != null)
-			renderer.material.mainTextureOffset = new Vector2((float)(frame % columns) / columns, 1f - (float)(frame / columns + 1) / rows);
 	}
 
 	void Update()
@@ -35,23 +26,10 @@ public class AnimateTiledTexture : MonoBehaviour
 		if (!isPlaying)
 			return;
 		elapsed += Time.deltaTime;
-		int frame = (int)(elapsed * framesPerSecond);
-		if (frame < columns * rows) {
-			showFrame(frame);
+		if ((int)(elapsed * 10f) < 2)
 			return;
-		}
 		isPlaying = false;
-		showFrame(0);
 		foreach (VoidEvent callback in callbacks.ToArray())
 			callback();
-	}
-}
-
-public class ActivateTrailParticles : MonoBehaviour
-{
-	public void BeginSplineParticles()
-	{
-		foreach (ParticleEmitter emitter in GetComponentsInChildren<ParticleEmitter>(true))
-			emitter.emit = true;
 	}
 }

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class CCFont : ScriptableObject
 {
-	public float glyphWidth = 0.5f;
-	public float lineHeight = 1f;
 }
 
 public abstract class CCTextModifier : ScriptableObject
@@ -50,8 +48,7 @@ public class CCText : MonoBehaviour
 	{
 		if (mesh == null)
 			mesh = new Mesh();
-		float w = font != null ? font.glyphWidth : 0.5f;
-		float h = font != null ? font.lineHeight : 1f;
+		const float w = 0.5f, h = 1f;
 		int quads = 0;
 		foreach (char c in text)
 			if (c > ' ') quads++;

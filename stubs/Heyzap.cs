@@ -1,4 +1,4 @@
-// Stand-in for the ad SDK: no ad is ever available unless a test sets HZInterstitialAd.availableForTest.
+// Stand-in for the ad SDK: no ad is ever available.
 using UnityEngine;
 
 namespace Heyzap {
@@ -12,33 +12,14 @@ namespace Heyzap {
 
 	public class HZInterstitialAd {
 		public delegate void AdDisplayListener(string adState, string adTag);
-		static AdDisplayListener listener;
-		static bool available;
 
-		// Test-only: an ad is cached; setting it true tells the listener "available", as the SDK does.
-		public static bool availableForTest {
-			get { return available; }
-			set { available = value; if(value) tell("available"); }
-		}
-
-		public static void SetDisplayListener(AdDisplayListener l) {
-			listener = l;
-		}
+		public static void SetDisplayListener(AdDisplayListener l) { }
 
 		public static bool IsAvailable() {
-			return available;
+			return false;
 		}
 
-		public static void Show() {
-			if(!available) return;
-			Debug.Log("[ads] interstitial shown");
-			tell("show");
-			tell("hide");
-		}
-
-		static void tell(string state) {
-			if(listener != null) listener(state, "default");
-		}
+		public static void Show() { }
 	}
 
 	public class HZIncentivizedAd {

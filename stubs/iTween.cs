@@ -26,7 +26,6 @@ public class iTween : MonoBehaviour
 	};
 
 	public string type;
-	public string tweenName;
 	public bool isPaused;
 	Hashtable args;
 	Func<float, float> ease;
@@ -61,7 +60,6 @@ public class iTween : MonoBehaviour
 
 	public static void Stop(GameObject target) { each(target, false, null, t => t.kill()); }
 	public static void Stop(GameObject target, bool includeChildren) { each(target, includeChildren, null, t => t.kill()); }
-	public static void Stop(GameObject target, string type) { each(target, false, type, t => t.kill()); }
 	public static void Pause(GameObject target) { each(target, false, null, t => t.isPaused = true); }
 	public static void Pause(GameObject target, string type) { each(target, false, type, t => t.isPaused = true); }
 	public static void Resume(GameObject target) { each(target, false, null, t => t.isPaused = false); }
@@ -82,7 +80,6 @@ public class iTween : MonoBehaviour
 		iTween tween = target.AddComponent<iTween>();
 		tween.type = type;
 		tween.args = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
-		tween.tweenName = tween.args["name"] as string;
 		tween.time = tween.num("time", 1f);
 		tween.delay = tween.num("delay", 0f);
 		tween.local = tween.args["islocal"] is bool && (bool)tween.args["islocal"];

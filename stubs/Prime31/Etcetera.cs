@@ -6,15 +6,13 @@ using UnityEngine;
 public class EtceteraAndroid {
 	public class Notification {
 		public int id;
-		public long secondsFromNow;
-		public string title, subtitle, tickerText, extraData;
 	}
 
 	public static List<Notification> scheduled = new List<Notification>();
 	static int lastId;
 
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData) {
-		Notification n = new Notification { id = ++lastId, secondsFromNow = secondsFromNow, title = title, subtitle = subtitle, tickerText = tickerText, extraData = extraData };
+		Notification n = new Notification { id = ++lastId };
 		scheduled.Add(n);
 		Debug.Log("[device] notification " + n.id + " scheduled in " + secondsFromNow + " s: " + title + " - " + subtitle);
 		return n.id;
