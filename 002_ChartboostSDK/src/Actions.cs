@@ -1,4 +1,6 @@
-// Ids of one-time player milestones (Configuration.actionCompleted).
+/// <summary>
+/// Ids of one-time player milestones (Configuration.actionCompleted).
+/// </summary>
 public class Actions {
 	
 	public const string DISTANCE_50M = "distance50m";

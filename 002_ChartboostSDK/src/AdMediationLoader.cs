@@ -1,9 +1,11 @@
-// Loads the bundled ad mediation XML: the ad networks in order.
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 
+/// <summary>
+/// Loads the bundled ad mediation XML: the ad networks in order.
+/// </summary>
 public class AdMediationLoader : MonoBehaviour {
 	
 	public TextAsset xmlData;

@@ -1,4 +1,6 @@
-// Daily melon bonus streak, worked out from the saved Configuration.bonusTimestamp.
+/// <summary>
+/// Daily melon bonus streak, worked out from the saved Configuration.bonusTimestamp.
+/// </summary>
 public class BonusSystem {
 	
 	private const int DAY = 24 * 3600;

@@ -1,6 +1,9 @@
-// Keeps the camera behind and above its target while following; distance scales the offset (lightning pulls it in).
 using UnityEngine;
 
+/// <summary>
+/// Keeps the camera behind and above its target while following; distance scales the offset
+/// (lightning pulls it in).
+/// </summary>
 public class CameraFlollow : MonoBehaviour
 {
 	public float distance = 1;

@@ -1,7 +1,10 @@
-// The runner: rolls while running, jumps by lifting its body (the "Player" collider); other looks are placeholder children switched on and off.
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// The runner: rolls while running, jumps by lifting its body (the "Player" collider); other looks
+/// are placeholder children switched on and off.
+/// </summary>
 public class Character : MonoBehaviour
 {
 	public bool dead;

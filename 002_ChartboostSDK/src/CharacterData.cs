@@ -1,6 +1,9 @@
-// Data of the playable bugs: name, currency, price, levelReq, bonusMagnet, bonusFlash, unlockedDefault (filled from the balance XML).
 using System.Collections;
 
+/// <summary>
+/// Data of the playable bugs: name, currency, price, levelReq, bonusMagnet, bonusFlash,
+/// unlockedDefault (filled from the balance XML).
+/// </summary>
 public class CharacterData {
 	
 	public static Hashtable BUGS_DATA = new Hashtable() {

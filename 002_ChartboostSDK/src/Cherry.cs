@@ -1,6 +1,9 @@
-// A red or yellow cherry pickup: counted once when the player touches it; flies to the character while the magnet is on.
 using UnityEngine;
 
+/// <summary>
+/// A red or yellow cherry pickup: counted once when the player touches it; flies to the character
+/// while the magnet is on.
+/// </summary>
 public class Cherry : MonoBehaviour
 {
 	public CherryType type;

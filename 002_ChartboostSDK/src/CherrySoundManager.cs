@@ -1,6 +1,8 @@
-// Cherry pickup sounds: one clip per step of a pickup streak, played on this object's AudioSource.
 using UnityEngine;
 
+/// <summary>
+/// Cherry pickup sounds: one clip per step of a pickup streak, played on this object's AudioSource.
+/// </summary>
 public class CherrySoundManager : MonoBehaviour
 {
 	public static CherrySoundManager instance;

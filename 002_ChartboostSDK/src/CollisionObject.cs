@@ -1,6 +1,8 @@
-// An obstacle trigger: the player touching it dies with deathType, once until reset() re-arms it.
 using UnityEngine;
 
+/// <summary>
+/// An obstacle trigger: the player touching it dies with deathType, once until reset() re-arms it.
+/// </summary>
 public class CollisionObject : MonoBehaviour
 {
 	public DeathType deathType = DeathType.Collide;

@@ -1,6 +1,9 @@
-// Game settings: service placeholders, balance values (the balance XML overwrites them), session flags and saved values over PlayerPrefs.
 using UnityEngine;
 
+/// <summary>
+/// Game settings: service placeholders, balance values (the balance XML overwrites them), session
+/// flags and saved values over PlayerPrefs.
+/// </summary>
 public class Configuration {
 	
 	public const string APP_NAME = "Runner";

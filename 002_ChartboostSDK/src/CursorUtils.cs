@@ -1,6 +1,8 @@
-// The cursor for taps: a touch that began this frame gives a ray through the camera.
 using UnityEngine;
 
+/// <summary>
+/// The cursor for taps: a touch that began this frame gives a ray through the camera.
+/// </summary>
 public class CursorUtils {
 	
 	public enum HitType { NoHit, NoTap }

@@ -1,6 +1,8 @@
-// A lane of fruit spots: its child PathPoints in hierarchy order.
 using UnityEngine;
 
+/// <summary>
+/// A lane of fruit spots: its child PathPoints in hierarchy order.
+/// </summary>
 public class FruitPath : MonoBehaviour
 {
 	private PathPoint[] fruitPoints;

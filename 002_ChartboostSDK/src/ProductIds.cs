@@ -1,6 +1,9 @@
-// Store packs: amount per pack (the balance XML overwrites them) and the Google Play sku of each pack.
 using System.Collections;
 
+/// <summary>
+/// Store packs: amount per pack (the balance XML overwrites them) and the Google Play sku of each
+/// pack.
+/// </summary>
 public class ProductIds {
 	
 	public static Hashtable VALUES = new Hashtable() {

@@ -1,4 +1,3 @@
-// Scene names.
 public class Scenes {
 	
 	public const string THE_FIRST = "TheFirst";

@@ -1,7 +1,10 @@
-// Sound effects of the game scene, played one-shot on this object's AudioSource while sound is on; bug clips per character (bug1..bug3).
 using UnityEngine;
 using System;
 
+/// <summary>
+/// Sound effects of the game scene, played one-shot on this object's AudioSource while sound is on;
+/// bug clips per character (bug1..bug3).
+/// </summary>
 public class SoundManager : MonoBehaviour
 {
 	public static SoundManager instance;

@@ -1,6 +1,9 @@
-// The 3-2-1 on the HUD after a continue, driven by an iTween on this object (so pausing its tweens pauses it).
 using UnityEngine;
 
+/// <summary>
+/// The 3-2-1 on the HUD after a continue, driven by an iTween on this object (so pausing its tweens
+/// pauses it).
+/// </summary>
 public class StartCountDown : MonoBehaviour
 {
 	public CCText countDownText;

@@ -1,6 +1,8 @@
-// Raises swipeEvent once per touch when touch 0 has been dragged past a threshold.
 using UnityEngine;
 
+/// <summary>
+/// Raises swipeEvent once per touch when touch 0 has been dragged past a threshold.
+/// </summary>
 public class SwipeDetect : MonoBehaviour {
 	
 	public enum SwipeDirection {Left, Right, Up, Down}

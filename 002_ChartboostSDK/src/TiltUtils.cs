@@ -1,6 +1,8 @@
-// Device tilt from the accelerometer.
 using UnityEngine;
 
+/// <summary>
+/// Device tilt from the accelerometer.
+/// </summary>
 public class TiltUtils {
 	
 	public static Vector3 tiltDirection() {

@@ -1,7 +1,9 @@
-// Credits the fruit of a paid store purchase and calls back the buyer.
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// Credits the fruit of a paid store purchase and calls back the buyer.
+/// </summary>
 public class TransactionOperations : MonoBehaviour {
 	
 	public static TransactionOperations instance;

@@ -1,6 +1,8 @@
-// A tutorial step met on the track; the ending marks the tutorial passed.
 using UnityEngine;
 
+/// <summary>
+/// A tutorial step met on the track; the ending marks the tutorial passed.
+/// </summary>
 public class TutorialTrigger : MonoBehaviour
 {
 	public TutorialParts part;

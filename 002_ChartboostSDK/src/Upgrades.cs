@@ -1,6 +1,9 @@
-// Upgrade ids with their base prices, price coefficient and required player level (the balance XML overwrites them).
 using System.Collections;
 
+/// <summary>
+/// Upgrade ids with their base prices, price coefficient and required player level (the balance XML
+/// overwrites them).
+/// </summary>
 public class Upgrades {
 	
 	public static string[] UPGRADE_IDS = new string[] {"magnetDuration", "lightningDuration", "greenCherryAmount", "yellowCherryStart", "yellowCherryAmount", "saveMeCost"};

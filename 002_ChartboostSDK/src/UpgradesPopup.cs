@@ -21,11 +21,8 @@ public class UpgradesPopup : MonoBehaviour
 	public CCText[] buyTexts;
 	public CCText[] infoTexts;
 	
-	private string previousScreen;
-	
 	private void Start()
 	{
-		previousScreen = Configuration.lastScreen();
 		Configuration.lastScreen(FlurryEvents.SCREEN_UPGRADES);
 		
 		PopupManager.setText(titleText, Localizer.getString("chooseHero_upgrades"), true);
@@ -105,13 +102,9 @@ public class UpgradesPopup : MonoBehaviour
 		refresh();
 	}
 	
-	/// <summary>
-	/// Gives the last screen back to the one below before the caller hears of the close.
-	/// </summary>
 	public void onClosePressed()
 	{
 		SoundManager.playButton();
-		Configuration.lastScreen(previousScreen);
 		PopupManager.close(gameObject, closedCallback, callbackTarget);
 	}
 	

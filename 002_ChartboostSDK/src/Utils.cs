@@ -1,6 +1,8 @@
-// Small helpers: camera by object name, Unix time.
 using UnityEngine;
 
+/// <summary>
+/// Small helpers: camera by object name, Unix time.
+/// </summary>
 public class Utils {
 	
 	public static Camera getCamera(string name) {

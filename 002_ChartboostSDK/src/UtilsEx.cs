@@ -1,4 +1,6 @@
-// Base64 helpers for the receipt and the push token sent to the studio's servers.
+/// <summary>
+/// Base64 helpers for the receipt and the push token sent to the studio's servers.
+/// </summary>
 public class UtilsEx {
 	
 	public static string ConvertStringToBase64(string text) {
