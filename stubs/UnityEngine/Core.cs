@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum Space { Self = 1 }
-
 	public class HideInInspector : Attribute { }
 	public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -203,10 +201,6 @@ namespace UnityEngine {
 		}
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { Vector3 d = worldPosition - position; if(d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) {
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if(relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
+		public void Rotate(float x, float y, float z) { lr = lr * Quaternion.Euler(x, y, z); }
 	}
 }
