@@ -140,6 +140,7 @@ public class PopupEndTests {
 			endRun(run);
 			string output = run.play("tap HomeButton", "tap HomeButton", "wait 1");
 			Assert.Equal(1, output.Split("[host] scene Game").Length - 1);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(BackgroundMusic)));
 			Assert.True(shown("TapToPlay"));
 			Assert.False(shown("EndGamePopup(Clone)"));
 			Assert.Equal(FlurryEvents.SCREEN_MAIN, Configuration.lastScreen());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -15,7 +16,7 @@ public class ServiceTests : IDisposable {
 	public ServiceTests() {
 		Directory.CreateDirectory(run.data);
 		string balance = System.IO.Path.Combine(run.data, "remote.xml");
-		File.WriteAllText(balance, File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "balance.xml")).Replace("<maxSpeed>16<", "<maxSpeed>21<"));
+		File.WriteAllText(balance, File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "balance.xml")).Replace("<maxSpeed>16<", "<maxSpeed>20.5<"));
 		server = new StudioServer(0, balance);
 		server.Start();
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.port);
@@ -57,10 +58,22 @@ public class ServiceTests : IDisposable {
 		string output = run.start("wait 3");
 		Assert.Contains("loading local balance XML", output);
 		Assert.Equal(16f, Configuration.MAX_SPEED);
-		Assert.Contains("<maxSpeed>21</maxSpeed>", Configuration.remoteBalance());
-		output = run.start("wait 3");
+		Assert.Contains("<maxSpeed>20.5</maxSpeed>", Configuration.remoteBalance());
+		// A device whose locale writes decimals with a comma reads the same speeds.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			output = run.start("wait 3");
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Contains("loading saved REMOTE BALANCE", output);
-		Assert.Equal(21f, Configuration.MAX_SPEED);
+		Assert.Equal(20.5f, Configuration.MAX_SPEED);
+		// An answer that is not balance XML (a network's sign-in page) doesn't replace the saved one.
+		File.WriteAllText(System.IO.Path.Combine(run.data, "remote.xml"), "<html><body>Sign in to this network<br></body></html>");
+		run.start("wait 3");
+		run.start("wait 3");
+		Assert.Equal(20.5f, Configuration.MAX_SPEED);
 	}
 
 	[Fact]
@@ -71,6 +84,7 @@ public class ServiceTests : IDisposable {
 		List<StudioServer.Request> sent = posts(Configuration.DATA_SERVICE_URL);
 		Assert.Equal(before + 1, sent.Count);
 		Assert.Equal("Chv/", JsonDocument.Parse(sent[sent.Count - 1].body).RootElement.GetProperty("pnToken").GetString());
+		Assert.Equal(Configuration.SERVICES_AUTORIZATION, sent[sent.Count - 1].headers["Authorization"]);
 		Assert.True(Configuration.pnTokenSent());
 	}
 

@@ -8,12 +8,13 @@ public class BackgroundMusic : MonoBehaviour {
 	
 	/// <summary>
 	/// Kept across scene loads so the music carries on; the first instance to wake stays the shared
-	/// one.
+	/// one, and a copy that a later load brings is destroyed.
 	/// </summary>
 	void Awake() {
 		DontDestroyOnLoad(gameObject);
 		if(instance) {
 			print("Only one instance of the BackgroundMusic script in a scene is allowed");
+			Destroy(gameObject);
 			return;
 		}
 		instance = this;

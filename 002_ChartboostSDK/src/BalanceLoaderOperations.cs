@@ -18,7 +18,18 @@ public class BalanceLoaderOperations : MonoBehaviour {
 
         if(string.IsNullOrEmpty(www.error)) {
 			print("Loaded remote BALANCE XML\n" + www.text );
-			Configuration.remoteBalance(www.text);			
+			XmlDocument xmlDoc = new XmlDocument();
+			xmlDoc.XmlResolver = null;
+			try {
+				xmlDoc.LoadXml(www.text);
+			} catch(XmlException) {
+			}
+			// Only balance XML is saved: any other answer would break every later start.
+			if(xmlDoc.SelectSingleNode("balanceData") != null) {
+				Configuration.remoteBalance(www.text);
+			} else {
+				Debug.Log("ERROR remote balance: not balance XML");
+			}
 		} else {
 			Debug.Log("ERROR remote balance: " + www.error);
 		}
@@ -42,9 +53,9 @@ public class BalanceLoaderOperations : MonoBehaviour {
 		print("balance " + xmlDoc.InnerXml);
 		
 		Configuration.MODULE_TYPE_CHANGE_DISTANCE = int.Parse(xmlDoc.SelectSingleNode("balanceData/moduleTypeChangeDistance").InnerText);
-		Configuration.MIN_START_SPEED = float.Parse(xmlDoc.SelectSingleNode("balanceData/minStartSpeed").InnerText);
-		Configuration.MIN_START_SPEED_TUTORIAL = float.Parse(xmlDoc.SelectSingleNode("balanceData/minStartSpeedTutorial").InnerText);
-		Configuration.MAX_SPEED = float.Parse(xmlDoc.SelectSingleNode("balanceData/maxSpeed").InnerText);
+		Configuration.MIN_START_SPEED = float.Parse(xmlDoc.SelectSingleNode("balanceData/minStartSpeed").InnerText, System.Globalization.CultureInfo.InvariantCulture);
+		Configuration.MIN_START_SPEED_TUTORIAL = float.Parse(xmlDoc.SelectSingleNode("balanceData/minStartSpeedTutorial").InnerText, System.Globalization.CultureInfo.InvariantCulture);
+		Configuration.MAX_SPEED = float.Parse(xmlDoc.SelectSingleNode("balanceData/maxSpeed").InnerText, System.Globalization.CultureInfo.InvariantCulture);
 		Configuration.DISTANCE_BEFORE_FIRST_POWERUP = int.Parse(xmlDoc.SelectSingleNode("balanceData/distanceBeforeFirstPowerUp").InnerText);
 		Configuration.DISTANCE_BEFORE_NEXT_POWERUP = int.Parse(xmlDoc.SelectSingleNode("balanceData/distanceBeforeNextPowerUp").InnerText);		
 		Configuration.DISTANCE_BEFORE_YELLOW = int.Parse(xmlDoc.SelectSingleNode("balanceData/distanceBeforeYellow").InnerText);

@@ -31,8 +31,9 @@ public class CollectData : MonoBehaviour {
 		ht.Add("deviceId", udid);
 		
 		WWWForm form = new WWWForm();
-		form.headers["Authorization"] = Configuration.SERVICES_AUTORIZATION;			
-		WWW w = new WWW(Configuration.DATA_SERVICE_URL, System.Text.Encoding.UTF8.GetBytes(Json.jsonEncode(ht)), form.headers);
+		Hashtable headers = form.headers;
+		headers["Authorization"] = Configuration.SERVICES_AUTORIZATION;			
+		WWW w = new WWW(Configuration.DATA_SERVICE_URL, System.Text.Encoding.UTF8.GetBytes(Json.jsonEncode(ht)), headers);
         yield return w;
 		
 		if(!string.IsNullOrEmpty(w.error)) {

@@ -29,6 +29,7 @@ public class EndGamePopup : MonoBehaviour
 	public GameObject upgradesButton;
 	public CCText upgradesCountText;
 	public GameObject upgradesCount;
+	private Vector3 upgradesCountScale;
 	
 	public CCText scoreLabel;
 	public CCText distanceLabel;
@@ -105,6 +106,7 @@ public class EndGamePopup : MonoBehaviour
 		
 		multiplierText.Text = "x" + LevelUtils.multiplier();
 		
+		upgradesCountScale = upgradesCount.transform.localScale;
 		calcUpgradesCount();
 			
 		InteractionUtils.addObject(homeButton, "onHomePressed", 
@@ -307,6 +309,9 @@ public class EndGamePopup : MonoBehaviour
 		else
 		{
 			upgradesCount.SetActive(true);
+			// A pulse already running is stopped and its scale restored, so a recount doesn't drift it.
+			iTween.Stop(upgradesCount);
+			upgradesCount.transform.localScale = upgradesCountScale;
 			startScaleUp();
 		}
 	}

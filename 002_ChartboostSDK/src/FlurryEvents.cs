@@ -45,15 +45,14 @@ public class FlurryEvents : MonoBehaviour {
 	public static string TURBO_BOUGHT = "Turbo Bought";
 	public static string TURBO_USED = "Turbo Used";
 	/// <summary>
-	/// Maps an upgrade field name to the event name logged for it. Two keys share the label
-	/// "Upgrade Save Me Cost", so their events can't be told apart.
+	/// Maps an upgrade field name to the event name logged for it.
 	/// </summary>
 	public static Hashtable UPGRADES = new Hashtable()	{ 	 {"magnetDuration", "Upgrade Magnet"}
 															,{ "saveMeCost", "Upgrade Save Me Cost"}
 															,{ "lightningDuration", "Upgrade Turbo"}
 															,{ "greenCherryAmount", "Upgrade Green Cherry"}
 															,{ "yellowCherryStart", "Upgrade Yellow Cherries Distance"}
-															,{ "yellowCherryAmount", "Upgrade Save Me Cost"}
+															,{ "yellowCherryAmount", "Upgrade Yellow Cherries Amount"}
 														};
 	public static string GOAL_PASSED = "Goal Passed";
 	public static string COLLECTED_CHERRIES = "Collected Cherries";

@@ -1000,10 +1000,7 @@ public class LevelController : MonoBehaviour
 		speed = val;
 	}
 	
-	/// <summary>
-	/// Takes an int, so the field of view snaps to whole degrees while the tween runs.
-	/// </summary>
-	private void onLightningFovUpdate(int val)
+	private void onLightningFovUpdate(float val)
 	{
 		cameraScript.gameObject.camera.fieldOfView = val;
 	}

@@ -63,8 +63,9 @@ public class PushNotificationOperations : MonoBehaviour
 		ht.Add("deviceId", OpenUDID.GetUDID());
 		
 		WWWForm form = new WWWForm();
-		form.headers["Authorization"] = Configuration.SERVICES_AUTORIZATION;			
-		WWW w = new WWW(Configuration.DATA_SERVICE_URL, System.Text.Encoding.UTF8.GetBytes(Json.jsonEncode(ht)), form.headers);
+		Hashtable headers = form.headers;
+		headers["Authorization"] = Configuration.SERVICES_AUTORIZATION;			
+		WWW w = new WWW(Configuration.DATA_SERVICE_URL, System.Text.Encoding.UTF8.GetBytes(Json.jsonEncode(ht)), headers);
 		print(w.url);
 		yield return w;
 		

@@ -64,8 +64,8 @@ namespace UnityEngine {
 
 	public class WWWForm {
 		readonly List<string> fields = new List<string>();
-		public Hashtable headers { get; private set; }
-		public WWWForm() { headers = new Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; }
+		// As the engine's: a fresh table on every read.
+		public Hashtable headers { get { return new Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 		public void AddField(string fieldName, string value) { fields.Add(WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value ?? "")); }
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
 	}
