@@ -41,7 +41,7 @@ public class LevelController : MonoBehaviour
 	/// Lane index into each node's lane array: 0 is left, 1 is center and 2 is right. Every lane
 	/// change and the dummy-lane skip loops keep it within 0..2.
 	/// </summary>
-	private int currentPath = 1;	
+	private int currentPath = Path.CENTER;	
 	/// <summary>
 	/// Number of path nodes dropped from the front of the queue on a lane change. Lane checks look
 	/// at node SKIP, so a move commits to a lane three nodes ahead and jumps the character past the
@@ -150,7 +150,7 @@ public class LevelController : MonoBehaviour
 			// MAX_SPEED.
 			if(characterScript.gotLightning)
 			{
-				float tempSpeed = speed - 3f;
+				float tempSpeed = speed - LightningController.SPEED_CHANGE;
 				if((tempSpeed + SPEED_CHANGE) < Configuration.MAX_SPEED)
 				{
 					speed += SPEED_CHANGE;
@@ -241,7 +241,7 @@ public class LevelController : MonoBehaviour
 				SoundManager.playHit();
 				SoundManager.playBugHit(Configuration.currentCharacterId());
 				
-				iTween.ShakePosition(Camera.main.gameObject, iTween.Hash("y", 0.05f, "time", SPEED_CHANGE,"easetype","linear"));
+				iTween.ShakePosition(Camera.main.gameObject, iTween.Hash("y", 0.05f, "time", 0.2f,"easetype","linear"));
 			break;
 			case DeathType.FallForward:
 				SoundManager.playFall();
@@ -289,10 +289,10 @@ public class LevelController : MonoBehaviour
 	public void onContinueYes()
 	{
 		resetLevel();
-		// This shadows the cherries field. The run's cherry total does not change, and only
-		// usedMelons grows. For example, with deaths = 3 and no discount, 8 is added.
-		int cherries = Mathf.Max(1, (int)Mathf.Pow(2f, (float)deaths) - Configuration.upgrade("saveMeCost") * PowerUp.UPDATE_SAVE_ME_COST);
-		usedMelons += cherries;
+		// The run's cherry total does not change; only usedMelons grows. For example, with
+		// deaths = 3 and no discount, 8 is added.
+		int price = Mathf.Max(1, (int)Mathf.Pow(2f, deaths) - Configuration.upgrade("saveMeCost") * PowerUp.UPDATE_SAVE_ME_COST);
+		usedMelons += price;
 		saveMeUsed++;
 	}
 	
@@ -516,11 +516,11 @@ public class LevelController : MonoBehaviour
 		
 		pathNodes = new List<PathNode>();
 		currentWaypointIndex = 0;
-		currentPath = 1;
+		currentPath = Path.CENTER;
 		
 		
 		// The name and restart module are read before the current module goes back to the pool.
-		string clone = currentModule.name.Replace("(Clone)", string.Empty);
+		string currentModuleName = currentModule.name.Replace("(Clone)", string.Empty);
 		string restartModuleName = currentModule.restartModule;
 		// Stops pending coroutines on this object, including the running die coroutine and any
 		// pool returns that are still waiting.
@@ -547,7 +547,7 @@ public class LevelController : MonoBehaviour
 		currentModule.reset();
 		// Overwrites slot 0 of the restart module's list so that the module that killed the
 		// character follows next. This changes the pooled module's array for later uses too.
-		currentModule.possibleNextModules[0] = clone;
+		currentModule.possibleNextModules[0] = currentModuleName;
 		currentModule.init(distancePassed, false, lastPowerUpDistance);
 		currentModule.setCreateNextModuleCallback("createNextModule", this.gameObject);
 		currentWaypointIndex += currentModule.getPathNodes().Length;		
@@ -639,9 +639,9 @@ public class LevelController : MonoBehaviour
 	private void goCenter()
 	{
 		int prevPath = currentPath;
-		if(!pathNodes[SKIP].getNode()[(int)Path.CENTER].isDummy)
+		if(!pathNodes[SKIP].getNode()[Path.CENTER].isDummy)
 		{
-			currentPath = (int)Path.CENTER;
+			currentPath = Path.CENTER;
 		}
 		
 		if(prevPath != currentPath)
@@ -812,9 +812,9 @@ public class LevelController : MonoBehaviour
 				}
 				
 				//Rotating the character
-				Vector3 directionToLook5 = pathNodes[10].getNode()[currentPath].position - characterTransform.position;
-				directionToLook5.y = 0;
-				characterTransform.rotation=Quaternion.Slerp(characterTransform.rotation,Quaternion.LookRotation(directionToLook5), Time.deltaTime * 7f);
+				Vector3 directionToLook = pathNodes[10].getNode()[currentPath].position - characterTransform.position;
+				directionToLook.y = 0;
+				characterTransform.rotation=Quaternion.Slerp(characterTransform.rotation,Quaternion.LookRotation(directionToLook), Time.deltaTime * 7f);
 				
 				//In case user lands on the lightning box it should force him to go to lightning box in the forward path				
 				if(characterScript.gotLightning)
@@ -963,8 +963,8 @@ public class LevelController : MonoBehaviour
 			
 			// Adds 3 to speed, 30 to the field of view and pulls the camera to 0.6 over 0.5 s.
 			// lightningAlmostComplete undoes these.
-			iTween.ValueTo(this.gameObject, iTween.Hash("from", speed, "to", speed + 3f, "time", 0.5f, "easetype", "linear", "onupdate", "onLightningSpeedUpdate", "onupdatetarget", this.gameObject));			
-			iTween.ValueTo(this.gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView, "to", cameraScript.gameObject.camera.fieldOfView + 30f, "time", 0.5f, "easetype", "linear", "onupdate", "onLightningFovUpdate", "onupdatetarget", this.gameObject));
+			iTween.ValueTo(this.gameObject, iTween.Hash("from", speed, "to", speed + LightningController.SPEED_CHANGE, "time", 0.5f, "easetype", "linear", "onupdate", "onLightningSpeedUpdate", "onupdatetarget", this.gameObject));			
+			iTween.ValueTo(this.gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView, "to", cameraScript.gameObject.camera.fieldOfView + LightningController.CAMERA_FOV_CHANGE, "time", 0.5f, "easetype", "linear", "onupdate", "onLightningFovUpdate", "onupdatetarget", this.gameObject));
 			iTween.ValueTo(this.gameObject, iTween.Hash("from", cameraScript.distance, "to", 0.6f, "time", 0.5f, "easetype", "linear", "onupdate", "onLightningDistanceUpdate", "onupdatetarget", this.gameObject));
 			
 			
@@ -987,8 +987,8 @@ public class LevelController : MonoBehaviour
 		characterScript.playLightningEndAnim();
 		characterScript.setupEngine(false);
 		
-		iTween.ValueTo(this.gameObject, iTween.Hash("from", speed, "to", speed - 3f, "time", 1, "easetype", "linear", "onupdate", "onLightningSpeedUpdate", "onupdatetarget", this.gameObject));
-		iTween.ValueTo(this.gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView, "to", cameraScript.gameObject.camera.fieldOfView - 30f, "time", 1, "easetype", "linear", "onupdate", "onLightningFovUpdate", "onupdatetarget", this.gameObject));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", speed, "to", speed - LightningController.SPEED_CHANGE, "time", 1, "easetype", "linear", "onupdate", "onLightningSpeedUpdate", "onupdatetarget", this.gameObject));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView, "to", cameraScript.gameObject.camera.fieldOfView - LightningController.CAMERA_FOV_CHANGE, "time", 1, "easetype", "linear", "onupdate", "onLightningFovUpdate", "onupdatetarget", this.gameObject));
 		iTween.ValueTo(this.gameObject, iTween.Hash("from", cameraScript.distance, "to", 1f, "time", 1, "easetype", "linear", "onupdate", "onLightningDistanceUpdate", "onupdatetarget", this.gameObject));
 		
 		
