@@ -31,15 +31,14 @@ public class AchievementsAndScoresOperations : MonoBehaviour
 	}
 	
 	public bool hasAchievement(string id) {
-		bool hasAch = false;
-		return hasAch;
+		return false;
 	}
 	
 	public void reportScore(int points, string leaderBoardId) {
 		if (googlePlayGameServicesReady) {
             // leaderBoardId must be a key in GOOGLE_PLAY_GAME_SERVICES_IDS, or ToString runs on
             // null and throws.
-            PlayGameServices.submitScore(LeaderboardIds.GOOGLE_PLAY_GAME_SERVICES_IDS[leaderBoardId].ToString(), (long)points);
+            PlayGameServices.submitScore(LeaderboardIds.GOOGLE_PLAY_GAME_SERVICES_IDS[leaderBoardId].ToString(), points);
         }
 	}
 	

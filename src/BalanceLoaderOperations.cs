@@ -62,14 +62,14 @@ public class BalanceLoaderOperations : MonoBehaviour {
 		Configuration.XP_PER_LEVEL = int.Parse(xmlDoc.SelectSingleNode("balanceData/xpPerLevel").InnerText);
 		
 		foreach(XmlNode productNode in xmlDoc.SelectNodes("balanceData/store/product")) {
-			ProductIds.VALUES[productNode.Attributes.GetNamedItem("id").Value.ToString()] = int.Parse(productNode.InnerText.ToString());
+			ProductIds.VALUES[productNode.Attributes.GetNamedItem("id").Value] = int.Parse(productNode.InnerText);
 		}
 		
 		Upgrades.COEF = int.Parse(xmlDoc.SelectSingleNode("balanceData/upgradePriceCoef").InnerText);
 		foreach(XmlNode upgradeNode in xmlDoc.SelectNodes("balanceData/upgrades/upgrade")) {
-			Upgrades.PRICE_BASE[upgradeNode.Attributes.GetNamedItem("id").Value.ToString()] = int.Parse(upgradeNode.SelectSingleNode("basePrice").InnerText.ToString());
+			Upgrades.PRICE_BASE[upgradeNode.Attributes.GetNamedItem("id").Value] = int.Parse(upgradeNode.SelectSingleNode("basePrice").InnerText);
 			if(upgradeNode.SelectSingleNode("reqLevel") != null) {
-				Upgrades.REQUIRED_LEVEL[upgradeNode.Attributes.GetNamedItem("id").Value.ToString()] = int.Parse(upgradeNode.SelectSingleNode("reqLevel").InnerText.ToString());
+				Upgrades.REQUIRED_LEVEL[upgradeNode.Attributes.GetNamedItem("id").Value] = int.Parse(upgradeNode.SelectSingleNode("reqLevel").InnerText);
 			}			
 		}
 		

@@ -210,7 +210,7 @@ public class EndGamePopup : MonoBehaviour
 		// "0-100", 100 gives "100-200".
 		int lowerLimit = (cherries / 100) * 100;
 		int upperLimit = ((cherries / 100) + 1) * 100;
-		string cherriesCollected = lowerLimit.ToString() + "" + "-" + "" + upperLimit.ToString();
+		string cherriesCollected = lowerLimit + "-" + upperLimit;
 		collectCherriesParams[FlurryEvents.BY_SESSION] = cherriesCollected;	
 		Prime31.FlurryAnalytics.logEvent(FlurryEvents.COLLECTED_CHERRIES, collectCherriesParams, false);
 	}
@@ -222,7 +222,6 @@ public class EndGamePopup : MonoBehaviour
 	private void createCharacter()
 	{
 		string id = Configuration.currentCharacterId();
-		Hashtable data = (Hashtable) CharacterData.BUGS_DATA[id];
 		switch (id)
 		{
 			case "bug1":

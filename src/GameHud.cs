@@ -67,8 +67,8 @@ public class GameHud : MonoBehaviour
 			levelController.redCherries,
 			levelController.greenCherries,
 			levelController.magnets,
-			(int) levelController.usedMelons, 
-			(int) levelController.usedFlashes, 
+			levelController.usedMelons, 
+			levelController.usedFlashes, 
 			(int)levelController.maxDistanceNoCherries, 
 			"onPausePopupClosed", gameObject);
 	}

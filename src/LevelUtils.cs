@@ -39,7 +39,7 @@ public class LevelUtils : MonoBehaviour {
 	}
 	
 	public static int multiplier() {
-		return (int)((int)getLevelFull() / 1) + 1; // min = 1, max = +inf, step = 1
+		return (int)getLevelFull() / 1 + 1; // min = 1, max = +inf, step = 1
 	}
 	
 	public static int score(int meters, int cherries) {

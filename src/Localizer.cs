@@ -112,7 +112,7 @@ public class Localizer : MonoBehaviour {
 
 		foreach(XmlNode xmlNode in xmlDoc.SelectNodes("properties/entry")) {
 			// Each entry needs a "key" attribute. A repeated key keeps the last text.
-			localData[xmlNode.Attributes.GetNamedItem("key").Value] = xmlNode.InnerText.ToString();
+			localData[xmlNode.Attributes.GetNamedItem("key").Value] = xmlNode.InnerText;
 		}
 		
 		// send that localisadtion is loaded

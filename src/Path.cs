@@ -39,7 +39,7 @@ public class Path : MonoBehaviour
 		
 		// The 1-based index of the segment the sample falls in, clamped to the last segment; with
 		// 5 points and t=0.99 the result is min(3,3)+1 = 4.
-		int tWhich = Mathf.Min(Mathf.FloorToInt(pointIndex * ((float)pathPoints.Length - 1.0f)), (int)pathPoints.Length - 2) + 1;
+		int tWhich = Mathf.Min(Mathf.FloorToInt(pointIndex * ((float)pathPoints.Length - 1.0f)), pathPoints.Length - 2) + 1;
 		
 		PathWaypoint pw = new PathWaypoint();
 		pw.position = waypoint;

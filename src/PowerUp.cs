@@ -41,7 +41,7 @@ public void OnTriggerEnter(Collider collider)
 			trailsGet.BeginSplineParticles();
 		}
 		// Needs an object named GameMainScript with a LevelController in the scene.
-		GameObject go = (GameObject) GameObject.Find("GameMainScript");
+		GameObject go = GameObject.Find("GameMainScript");
 			LevelController lvlController = go.GetComponent<LevelController>();
 			lvlController.gotPowerUp();
 			
@@ -64,7 +64,7 @@ public void OnTriggerEnter(Collider collider)
 					lvlController.gotMagnet();
 					break;
 				case PowerUpType.MELON:
-					lvlController.gotMelon((int)1);
+					lvlController.gotMelon(1);
 					break;
 					
 			}

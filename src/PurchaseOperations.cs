@@ -12,9 +12,6 @@ public class PurchaseOperations : MonoBehaviour {
 	private bool productListReceived;
 	Hashtable buyCallback;
 	
-	public PurchaseOperations() {
-	}
-	
 	public void Awake() {
 		if(instance) {
 			print("Only one instance of the PurchaseOperations script in a scene is allowed");
@@ -41,10 +38,7 @@ public class PurchaseOperations : MonoBehaviour {
 	
 	public void buyProduct(string pid, int quantity, string callback, GameObject callbackTarget) {
 		print("buying " + pid + " can?: " + canMakePayments + " " + productListReceived);
-		bool canStartPurchase = false;
-		canStartPurchase = canMakePayments;
-
-		if(canStartPurchase) {
+		if(canMakePayments) {
 			if(!string.IsNullOrEmpty(callback) && callbackTarget != null) {
 				buyCallback = new Hashtable{{"callback", callback},{"callbackTarget", callbackTarget}};
 			} else {
@@ -107,7 +101,7 @@ public class PurchaseOperations : MonoBehaviour {
 		string rec = string.Empty;
 		string udid = OpenUdidAndroid.getOpenUDID();
 		
-		string signedDataJson = "{\"orderId\":\"" + purchase.orderId + "\",\"packageName\":\"" + purchase.packageName + "\",\"productId\":\"" + purchase.productId + "\",\"purchaseTime\":" + purchase.purchaseTime + ",\"purchaseState\":" + 0 + ",\"purchaseToken\":\"" + purchase.purchaseToken + "\"}";
+		string signedDataJson = "{\"orderId\":\"" + purchase.orderId + "\",\"packageName\":\"" + purchase.packageName + "\",\"productId\":\"" + purchase.productId + "\",\"purchaseTime\":" + purchase.purchaseTime + ",\"purchaseState\":0,\"purchaseToken\":\"" + purchase.purchaseToken + "\"}";
 		rec = "signedData=" + signedDataJson + "&signature=" + purchase.signature;
 		
 		rec = UtilsEx.ConvertStringToBase64(rec);
@@ -177,9 +171,7 @@ public class PurchaseOperations : MonoBehaviour {
 		TransactionOperations.instance.proceedPurchase(productId, quantity, buyCallback);		
 		
 		string flurEvent = "unknown";
-		string tmpId = "unknown";
-		tmpId = ProductIds.GOOGLE_IDS[productId].ToString();
-		switch(tmpId) {
+		switch(ProductIds.GOOGLE_IDS[productId].ToString()) {
 			case "cherries1":
 			case "cherries2":
 			case "cherries3":

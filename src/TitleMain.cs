@@ -35,7 +35,7 @@ public class TitleMain : MonoBehaviour {
 		if(Configuration.tryAgain()) {
 			Configuration.tryAgain(false);
 			// Same camera pose that continueTitleAnim uses when the intro is skipped.
-			mainCamera.transform.position = new Vector3(3.0f / 10.0f, 0.91f, -2.6f);
+			mainCamera.transform.position = new Vector3(0.3f, 0.91f, -2.6f);
 			mainCamera.transform.rotation = Quaternion.Euler(350.9f, 337.75f, 0.0f);
 			tapToPlayScript.onTapToPlay();
 		}
@@ -95,7 +95,7 @@ public class TitleMain : MonoBehaviour {
 			Configuration.skipTitleAnim(true);
 		}
 		else {
-			mainCamera.transform.position = new Vector3(3.0f / 10.0f, 0.91f, -2.6f);
+			mainCamera.transform.position = new Vector3(0.3f, 0.91f, -2.6f);
 			mainCamera.transform.rotation = Quaternion.Euler(350.9f, 337.75f, 0.0f);
 			logo.transform.position = new Vector3(logo.transform.position.x, logo.transform.position.y - 7.0f, logo.transform.position.z);	
 			

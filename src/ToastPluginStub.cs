@@ -1,9 +1,6 @@
 /// <summary>
-/// Holds no state; the explicit constructor adds nothing over the default one.
+/// Holds no state.
 /// </summary>
 internal class ToastPluginStub
 {
-	public ToastPluginStub()
-	{
-	}
 }
