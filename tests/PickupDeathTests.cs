@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 and 7: pickups, lightning, death and continue. Pickups and hazards are put ahead of the
+// Pickups, lightning, death and continue. Pickups and hazards are put ahead of the
 // character (the seeded modules place theirs at random) and the run carries it into them.
 public class PickupDeathTests {
 	static LevelController level { get { return LevelController.instance; } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Pause (job 6), end of run (job 8), main menu (job 10) and the popup rules they rest on.
+// Pause, end of run, main menu and the popup rules they rest on.
 public class PopupEndTests {
 	// A swipe into the left lane meets an obstacle (about 6 s later); waits for the continue popup.
 	static void die(GameRun run) {

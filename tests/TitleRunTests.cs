@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2, 3, 4 and 9: title screen, tap to play, running, tutorial; and the lane, module handover and daily bonus rules.
+// Title screen, tap to play, running, tutorial; and the lane, module handover and daily bonus rules.
 public class TitleRunTests {
 	static object level(string field) {
 		return typeof(LevelController).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LevelController.instance);
